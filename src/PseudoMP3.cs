@@ -5,6 +5,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
+[assembly: WebResource("QuadaRix.player.swf", "application/x-shockwave-flash")]
+
 namespace QuadaRix
 {
 	[ToolboxBitmap(typeof(PseudoMP3))]
