@@ -48,7 +48,7 @@ namespace QuadaRix
 		[
 		Bindable(false),
 		Category("PseudoMP3 Attributes"),
-		DefaultValue("false"),
+		DefaultValue(false),
 		Description("Specifies whether mp3 file should loop after finishing.")
 		]
 		public bool Loop
@@ -67,7 +67,7 @@ namespace QuadaRix
 		[
 		Bindable(false),
 		Category("PseudoMP3 Attributes"),
-		DefaultValue(""),
+		DefaultValue(false),
 		Description("Specifies whether to automaticallly begin playback of mp3 file.")
 		]
 		public bool AutoStart
@@ -86,7 +86,7 @@ namespace QuadaRix
 		[
 		Bindable(false),
 		Category("PseudoMP3 Attributes"),
-		DefaultValue("true"),
+		DefaultValue(true),
 		Description("Specifies whether to display UI console.")
 		]
 		public bool Console
@@ -104,7 +104,7 @@ namespace QuadaRix
 		[
 		Bindable(false),
 		Category("PseudoMP3 Attributes"),
-		DefaultValue("false"),
+		DefaultValue(false),
 		Description("Specifies whether to display UI console.")
 		]
 		public bool Stream
@@ -189,7 +189,7 @@ namespace QuadaRix
 						"/download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=5,0,0,0\" WIDTH=\"" + 
 						this.Width + "\" HEIGHT=\"" + Height + "\" VIEWASTEXT>" + 
 						"<PARAM NAME=\"movie\" VALUE=\"" + FlashFile + "?v=5&clip=" + 
-						this._Src  + "&loop=" + this._Loop + "&autostart=" + this._AutoStart + 
+						HttpUtility.UrlEncode(this._Src)  + "&loop=" + this._Loop + "&autostart=" + this._AutoStart + 
 						"&streaming=" + this._Stream + "\" >";
 			// Movie looping stays off here; clip looping comes from the loop value in the query
 			// string.
@@ -197,7 +197,7 @@ namespace QuadaRix
 					"<PARAM NAME=\"menu\" VALUE=\"false\" >" + 
 					"<param name=\"wmode\" value=\"transparent\">" +
 					"<PARAM NAME=\"quality\" VALUE=\"high\" >" +
-					"<EMBED src=\"" + FlashFile + "?v=5&clip=" + this._Src  + "&loop=" + 
+					"<EMBED src=\"" + FlashFile + "?v=5&clip=" + HttpUtility.UrlEncode(this._Src)  + "&loop=" + 
 					this._Loop + "&autostart=" + this._AutoStart + "&streaming=" + this._Stream + 
 					"\" loop=\"false\"" +
 					" menu=\"true\" quality=\"high\" WIDTH=\"" + Width + "\" HEIGHT=\"" +Height + "\"" + 
