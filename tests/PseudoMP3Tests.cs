@@ -22,7 +22,7 @@ public class PseudoMP3Tests
 		page.Controls.Add(control);
 		var writer = new StringWriter();
 		var context = Request("Default.aspx", "", writer);
-		((IHttpHandler)page).ProcessRequest(context);
+		page.ProcessRequest(context);
 		context.Response.Flush();
 		return writer.ToString();
 	}
